@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StoreHandler_iOS : MonoBehaviour
+{
+    private string key;
+
+	public UILabel  o_storeMessage;
+
+    // For development builds!
+    public bool b_devBuy = false;
+}
