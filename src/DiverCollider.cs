@@ -31,6 +31,10 @@ public class DiverCollider : MonoBehaviour
 		{
 			Game.Instance.HitByBoss();
 		}
+		else if (other.name == "GroundCollider")
+		{
+			Game.Instance.Collided(true);
+		}
 
     }
 }

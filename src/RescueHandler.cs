@@ -7,6 +7,14 @@ public class RescueHandler : MonoBehaviour
 {
 	internal static RescueHandler Instance;
 
+	/// <summary>
+	/// Rescues given for each process; AppReviewHandler adds ReviewUs for a review.
+	/// </summary>
+	public enum Process
+	{
+		ReviewUs = 3
+	}
+
 	private string key;
 
 	private int i_amount;

@@ -77,8 +77,8 @@ public class UIPanelManager : MonoBehaviour
 			{
 				if(l_panels[i].i_ID == i_activeID)
 				{
-					// Send dismiss msg to panel causing it to be disabled after animation
-					//(should be UITweener or other animation in the prefab) finishes.
+					// Send dismiss msg to panel causing it to be disabled (PanelDismiss on the
+					// panel root; a UITweener or other animation in the prefab may delay it).
 					l_panels[i].go_root.SendMessage("Dismiss");
 				}
 			}
