@@ -26,6 +26,7 @@ public class Host
 			else if (args[i] == "--reset") { reset = true; }
 		}
 
+		Engine.QuitRequested = false;
 		UnityEngine.Random.seed = 12345;
 		Screen.width = 1280;
 		Screen.height = 720;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -34,7 +37,34 @@ public static class Play
 		foreach (string line in lines) { host.Run(line); }
 	}
 
+	/// <summary>What the commands print: the stand-ins' logs among it.</summary>
+	public static string Output(this Host host, params string[] lines)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { host.Do(lines); }
+		finally { Console.SetOut(console); }
+		return output.ToString();
+	}
+
+	/// <summary>Runs frames until the condition holds, failing after the given game time.</summary>
+	public static void Until(this Host host, Func<bool> condition, float seconds)
+	{
+		for (float t = 0f; t < seconds && !condition(); t += 0.05f) { host.Run("wait 0.05"); }
+		Assert.True(condition());
+	}
+
 	public static GameMenuState State { get { return GameMenu.Instance.CurrentGameMenuState; } }
 
-	public static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+	public static GameObject Find(string name) { return GameObject.Find(name); }
+
+	public static string Text(string name) { return Find(name).GetComponent<UILabel>().text; }
+
+	public static List<Transform> Children(Transform parent)
+	{
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in parent) { children.Add(child); }
+		return children;
+	}
 }

@@ -35,8 +35,8 @@ namespace UnityEngine
 		/// <summary>Every object of the scene, in the order they were made.</summary>
 		public static IList<GameObject> Objects { get { return l_objects; } }
 
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested { get; internal set; }
+		/// <summary>Set by Application.Quit; the host clears it when it starts.</summary>
+		public static bool QuitRequested { get; set; }
 
 		public static void RegisterLevel(int index, Action builder) { d_levels[index] = builder; }
 
