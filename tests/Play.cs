@@ -12,6 +12,8 @@ public static class Play
 {
 	public static Host Start(params string[] args)
 	{
+		// the last test's scene saves in OnDisable as it closes, so it closes first
+		Engine.Unload();
 		PlayerPrefs.DeleteAll();
 		return new Host(args);
 	}
