@@ -28,5 +28,12 @@ public class RescueTests
 		Assert.Equal(998, PlayerPrefs.GetInt("ShieldLvl6"));
 		Assert.Equal(499, PlayerPrefs.GetInt("ShieldLvl5"));
 		Assert.Equal("1760", rescues.o_ingame.text);
+
+		Play.Menu();
+		rescues = RescueHandler.Instance;
+		PlayerPrefs.SetInt("ShieldLvl1", 5);
+		for (int i = 0; i < 4; i++) { rescues.UseRescue(); }
+		Assert.Equal(0, rescues.RescueAmount);
+		Assert.Equal(2, PlayerPrefs.GetInt("ShieldLvl1"));
 	}
 }
