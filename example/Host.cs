@@ -90,9 +90,9 @@ public class Host
 				default: Console.WriteLine("unknown command: " + w[0]); break;
 			}
 		}
-		catch (Exception e) when (!(e is TargetInvocationException))
+		catch (Exception e)
 		{
-			Console.WriteLine("cannot run '" + line.Trim() + "': " + e.Message);
+			Console.WriteLine("cannot run '" + line.Trim() + "': " + (e.InnerException ?? e).Message);
 		}
 
 		ReportPanels();
@@ -106,7 +106,7 @@ public class Host
 	{
 		Input.touches = en_finger == null ? new Touch[0] : new Touch[] { new Touch { phase = en_finger.Value, position = v_finger } };
 		Engine.Frame();
-		en_finger = en_finger == TouchPhase.Ended ? (TouchPhase?)null : (en_finger == null ? (TouchPhase?)null : TouchPhase.Stationary);
+		if (en_finger != null) { en_finger = en_finger == TouchPhase.Ended ? (TouchPhase?)null : TouchPhase.Stationary; }
 	}
 
 	private void Finger(TouchPhase phase, Vector2 position)

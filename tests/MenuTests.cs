@@ -85,9 +85,12 @@ public class MenuTests
 	[Fact]
 	public void SceneHelpersMoveFadeDropAndClean()
 	{
-		Host host = Play.Start("--reset");
+		Play.Start();
+		PlayerPrefs.SetInt("BestScore", 7);
+		Host host = new Host("--reset");
+		host.Do("wait 0.1");
+		Assert.False(PlayerPrefs.HasKey("BestScore"));
 		host.Do("send Loader BtnContinue", "wait 0.5");
-		Assert.False(PlayerPrefs.HasKey("Music") && PlayerPrefs.GetString("Music") == "off");
 		Assert.Equal("60.0", Play.Text("FPS"));
 
 		// placed or dropped by platform and publisher

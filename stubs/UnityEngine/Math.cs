@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-		public override string ToString() { return string.Format("({0:0.00}, {1:0.00})", x, y); }
 	}
 
 	public struct Vector3
@@ -69,11 +67,10 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
 	}
 
+	/// <summary>Rotations are not modelled; Instantiate takes one and leaves it.</summary>
 	public struct Quaternion
 	{
-		public float x, y, z, w;
-
-		public static Quaternion identity { get { Quaternion q = new Quaternion(); q.w = 1f; return q; } }
+		public static Quaternion identity { get { return new Quaternion(); } }
 	}
 
 	public struct Color
