@@ -8,9 +8,6 @@ namespace Prime31
 {
 	public class P31Error
 	{
-		public string message;
-
-		public override string ToString() { return message; }
 	}
 
 	public static class Utils
@@ -33,7 +30,7 @@ namespace Prime31
 	}
 }
 
-public enum FacebookSessionDefaultAudience { None, OnlyMe, Friends, Everyone }
+public enum FacebookSessionDefaultAudience { Everyone }
 
 public static class FacebookAndroid
 {

@@ -16,7 +16,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None, Escape, Mouse0 }
+	public enum KeyCode { Escape, Mouse0 }
 
 	public struct Touch
 	{
@@ -60,7 +60,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 720;
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
