@@ -30,7 +30,7 @@ namespace UnityEngine
 		private static readonly List<Routine> l_routines = new List<Routine>();
 		private static readonly List<KeyValuePair<Object, double>> l_destroys = new List<KeyValuePair<Object, double>>();
 		private static HashSet<long> h_touching = new HashSet<long>();
-		private static readonly Dictionary<string, MethodInfo> d_methods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> d_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		/// <summary>Every object of the scene, in the order they were made.</summary>
 		public static IList<GameObject> Objects { get { return l_objects; } }
@@ -286,7 +286,7 @@ namespace UnityEngine
 
 		private static MethodInfo FindMethod(Type type, string name, int argc)
 		{
-			string key = type.FullName + "." + name + "/" + argc;
+			(Type, string, int) key = (type, name, argc);
 			MethodInfo found;
 			if (d_methods.TryGetValue(key, out found)) { return found; }
 
