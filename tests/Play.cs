@@ -30,8 +30,22 @@ public static class Play
 	public static Host Run(params string[] args)
 	{
 		Host host = Menu(args);
-		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
+		StartRun(host);
 		return host;
+	}
+
+	public static void StartRun(Host host)
+	{
+		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
+	}
+
+	/// <summary>A run that ends with these clones and points, until the game over panel is ready.</summary>
+	public static void EndRun(Host host, int clones, int points = 0)
+	{
+		StartRun(host);
+		for (int i = 0; i < clones; i++) { GameMenu.Instance.CloneHit(); }
+		ScoreHandler.Instance.Score = points;
+		host.Do("send GameMenu BtnEndGame", "wait 1.6");
 	}
 
 	public static void Do(this Host host, params string[] lines)

@@ -17,14 +17,6 @@ public class RuleTests
 		return n;
 	}
 
-	private static void EndRun(Host host, int clones, int points)
-	{
-		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
-		for (int i = 0; i < clones; i++) { GameMenu.Instance.CloneHit(); }
-		ScoreHandler.Instance.Score = points;
-		host.Do("send GameMenu BtnEndGame", "wait 1");
-	}
-
 	[Fact]
 	public void BigNumbersAreGroupedInThreesFromTheRight()
 	{
@@ -279,12 +271,12 @@ public class RuleTests
 	public void AchievementsUnlockAtTheirThresholds()
 	{
 		Host host = Play.Menu();
-		EndRun(host, 50, 99999);
+		Play.EndRun(host, 50, 99999);
 		Assert.True(PlayerPrefs.HasKey("Achievement02_earned"));
 		Assert.False(PlayerPrefs.HasKey("Achievement03_earned"));
 		Assert.False(PlayerPrefs.HasKey("Achievement05_earned"));
 
-		EndRun(host, 100, 1000000);
+		Play.EndRun(host, 100, 1000000);
 		for (int id = 1; id <= 5; id++) { Assert.True(PlayerPrefs.HasKey("Achievement0" + id + "_earned")); }
 		Assert.All(Play.Find("03 GameOver").GetComponent<GameOverPanel>().o_achievementIcons, icon => Assert.Equal(Color.white, icon.color));
 	}

@@ -189,7 +189,7 @@ public class RunTests
 		Assert.Equal(GameMenuState.GameOver, Play.State);
 
 		RescueHandler.Instance.RescueIAP(2);
-		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
+		Play.StartRun(host);
 		host.Until(() => Play.State == GameMenuState.Rescue, 8f);
 		host.Do("send GameMenu BtnRescueUsed");
 		Assert.Equal(32, RescueHandler.Instance.RescueAmount);
@@ -204,7 +204,7 @@ public class RunTests
 	{
 		Host host = Play.Menu();
 		for (int i = 0; i < 3; i++) { RescueHandler.Instance.UseRescue(); }
-		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
+		Play.StartRun(host);
 		host.Until(() => Play.State == GameMenuState.BuyRescue, 8f);
 		Assert.NotNull(Play.Find("06 BuyRescue"));
 		Assert.Contains(Play.Find("06 BuyRescue").GetComponent<BuyRescuePanel>().as_help, help => help.isPlaying);

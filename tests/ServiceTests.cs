@@ -5,13 +5,6 @@ using Xunit;
 
 public class ServiceTests
 {
-	private static void EndRunWithClones(Host host, int clones)
-	{
-		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
-		for (int i = 0; i < clones; i++) { GameMenu.Instance.CloneHit(); }
-		host.Do("send GameMenu BtnEndGame", "wait 1.6");
-	}
-
 	[Fact]
 	public void AnUnpaidPurchaseSaysSoAndOkGoesBackOrEndsTheRun()
 	{
@@ -24,7 +17,7 @@ public class ServiceTests
 		Assert.Equal(GameMenuState.BuyRescue, Play.State);
 
 		for (int i = 0; i < 3; i++) { RescueHandler.Instance.UseRescue(); }
-		host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
+		Play.StartRun(host);
 		host.Until(() => Play.State == GameMenuState.BuyRescue, 8f);
 		host.Do("send GameMenu BtnBuyProduct06", "send GameMenu BtnStoreMessageOk");
 		Assert.Equal(0, RescueHandler.Instance.RescueAmount);
@@ -38,9 +31,9 @@ public class ServiceTests
 		try
 		{
 			Host host = Play.Menu();
-			EndRunWithClones(host, 0);
+			Play.EndRun(host, 0);
 			for (int i = 0; i < 3; i++) { RescueHandler.Instance.UseRescue(); }
-			host.Do("send GameMenu BtnPlay", "touch 600 360", "move 700 360", "release");
+			Play.StartRun(host);
 			host.Until(() => Play.State == GameMenuState.BuyRescue, 8f);
 
 			host.Do("send GameMenu BtnBuyProduct02");
@@ -73,7 +66,7 @@ public class ServiceTests
 	public void SharingPostsTheCloneCountAndOfflineSaysNoInternet()
 	{
 		Host host = Play.Menu();
-		EndRunWithClones(host, 3);
+		Play.EndRun(host, 3);
 
 		host.Do("send GameMenu BtnFacebookShare", "wait 0.6");
 		Assert.Contains("I have destroyed 3 clone birds", Prime31.Facebook.instance.Posts[Prime31.Facebook.instance.Posts.Count - 1]);
@@ -137,8 +130,8 @@ public class ServiceTests
 		int sessions = FlurryAndroid.Sessions;
 		Host host = Play.Menu();
 		Assert.Equal(sessions + 1, FlurryAndroid.Sessions);
-		EndRunWithClones(host, 2);
-		EndRunWithClones(host, 0);
+		Play.EndRun(host, 2);
+		Play.EndRun(host, 0);
 		Assert.Equal("0", FlurryAndroid.Events.FindLast(e => e.Key == "PointsInGame").Value["Points"]);
 
 		host.Close();
@@ -152,16 +145,16 @@ public class ServiceTests
 	{
 		Host host = Play.Menu();
 		int asked = EtceteraAndroid.ReviewsAsked;
-		for (int i = 0; i < 4; i++) { EndRunWithClones(host, 8); }
+		for (int i = 0; i < 4; i++) { Play.EndRun(host, 8); }
 		Assert.Equal(asked, EtceteraAndroid.ReviewsAsked);
-		EndRunWithClones(host, 8);
+		Play.EndRun(host, 8);
 		Assert.Equal(asked + 1, EtceteraAndroid.ReviewsAsked);
 
 		int rescues = RescueHandler.Instance.RescueAmount;
 		host.Do("call EtceteraAndroidManager askForReviewWillOpenMarket");
 		Assert.Equal(1, PlayerPrefs.GetInt("VersionRated_1.0"));
 		Assert.Equal(rescues + 3, RescueHandler.Instance.RescueAmount);
-		for (int i = 0; i < 5; i++) { EndRunWithClones(host, 8); }
+		for (int i = 0; i < 5; i++) { Play.EndRun(host, 8); }
 		Assert.Equal(asked + 1, EtceteraAndroid.ReviewsAsked);
 	}
 
