@@ -13,6 +13,9 @@ public class Host
 	private TouchPhase? en_finger;
 	private string s_panels = string.Empty;
 
+	/// <summary>The objects that the scenes' buttons send to; `send` reaches no other.</summary>
+	private static readonly string[] s_buttonTargets = { "Loader", "GameMenu", "TreasureChest", "UIPanelManager" };
+
 	/// <summary>Options: --control Tap|LeftRight|Automatic, --kill Swipe|Mouse|Button, --reset.</summary>
 	public Host(params string[] args)
 	{
@@ -56,7 +59,8 @@ public class Host
 					break;
 				case "send":
 					GameObject target = GameObject.Find(w[1]);
-					if (target == null) { Console.WriteLine("no active object " + w[1]); }
+					if (Array.IndexOf(s_buttonTargets, w[1]) < 0) { Console.WriteLine("no button sends to " + w[1]); }
+					else if (target == null) { Console.WriteLine("no active object " + w[1]); }
 					else if (w.Length > 3) { target.SendMessage(w[2], int.Parse(w[3])); }
 					else { target.SendMessage(w[2]); }
 					break;

@@ -13,6 +13,8 @@ public class ServiceTests
 		Assert.Equal(GameMenuState.StoreMessage, Play.State);
 		Assert.Equal("The purchase was not completed.", Play.Text("StoreMessage"));
 		Assert.Equal(3, RescueHandler.Instance.RescueAmount);
+		Assert.Contains("no button sends to RescueHandler", host.Output("send RescueHandler RescueIAP 6"));
+		Assert.Equal(3, RescueHandler.Instance.RescueAmount);
 		host.Do("send GameMenu BtnStoreMessageOk");
 		Assert.Equal(GameMenuState.BuyRescue, Play.State);
 
