@@ -47,6 +47,10 @@ public class Boss : MonoBehaviour
 			if (en_state == BossState.MoveToScreen)
 			{
 				f_sinTimer = 0f;
+				// Raised first, so this appearance's health matches the level that its hits divide
+				// by; the setter also resizes the boss and moves its health bar.
+				BossLevel++;
+
 				// Max health grows with level, e.g. 10 + 2 * 1 = 12 at level 2 with the default
 				// values.
 				f_currHealth = f_maxHealth + i_bossLevel * f_healthIncrement;
@@ -58,10 +62,6 @@ public class Boss : MonoBehaviour
 
 				CancelInvoke("FireEgg");
 				i_eggsFired = 0;
-
-				// Raised after health is computed, so this appearance uses the previous level's
-				// health; the setter also resizes the boss and moves its health bar.
-				BossLevel++;
 			}
 		}
 	}
@@ -150,9 +150,7 @@ public class Boss : MonoBehaviour
 			case BossState.MoveToScreen:
 				tr_this.Translate(Vector3.left * Time.deltaTime * f_moveSpeed);
 
-				// Uses the literal 6.5 rather than f_onScreenPos, so changing that field does not
-				// move the stopping point.
-				if (tr_this.localPosition.x <= 6.5f)
+				if (tr_this.localPosition.x <= f_onScreenPos)
 				{
 					f_timer = 0f;
 					CurrentState = BossState.OnScreen;

@@ -51,7 +51,9 @@ public class ClonedClone : MonoBehaviour
         f_mySpeed = Random.Range(0.75f, 1.25f);
         v_cloneRotSpeed = new Vector3(0f, 0f, Random.Range(120f, 260f));
 
-        s_state = "moveToBasePos";
+        // A clone killed before its first frame stays dead.
+        if (s_state != "dead")
+            s_state = "moveToBasePos";
 
         audio.clip = ac_birth;
         audio.Play();
@@ -119,8 +121,8 @@ public class ClonedClone : MonoBehaviour
                 if (f_firingTimer < 0f)
                 {
                     // Delay between eggs blends the two fields by ground speed: 0% gives
-                    // f_maxFiringTime (2 s), 100% gives f_minFiringTime (4 s) with the defaults.
-                    f_firingTimer = f_maxFiringTime + (f_minFiringTime - f_maxFiringTime) * Game.Instance.GroundSpeedPercent;
+                    // f_minFiringTime (4 s), 100% gives f_maxFiringTime (2 s) with the defaults.
+                    f_firingTimer = f_minFiringTime + (f_maxFiringTime - f_minFiringTime) * Game.Instance.GroundSpeedPercent;
 
                     GameObject go = (GameObject)Instantiate(go_eggBombPrefab);
                     go.transform.position = tr_this.position;
@@ -200,7 +202,10 @@ public class ClonedClone : MonoBehaviour
     /// </summary>
     void Duplicate()
     {
-        // Cloning copies the current state, so a dead clone yields a dead copy.
+        // A dead clone is not copied: the copy's Start would set it moving and firing again.
+        if (s_state == "dead")
+            return;
+
         GameObject go = (GameObject)Instantiate(gameObject);
         go.transform.parent = tr_this.parent;
         go.transform.localPosition = tr_this.localPosition;

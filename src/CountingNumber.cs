@@ -19,6 +19,9 @@ public class CountingNumber : MonoBehaviour {
         {
             o_label = GetComponent<UILabel>();
         }
+
+        // Shows the stored value, set while inactive or left mid-count by OnDisable.
+        o_label.text = Global.BigNumber(i_value);
 	}
 
     public void ResetValue()
@@ -35,7 +38,7 @@ public class CountingNumber : MonoBehaviour {
     {
         i_value = ai_value;
 
-		// While inactive only the value is stored; the label is not updated.
+		// While inactive only the value is stored; OnEnable shows it.
 		if (!gameObject.activeInHierarchy)
 			return;
 

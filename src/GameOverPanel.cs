@@ -230,8 +230,10 @@ public class GameOverPanel : MonoBehaviour
 	void OnDisable()
 	{
 		CancelInvoke("CountCloneKilled");
-		CancelInvoke("DisplayText");
+		CancelInvoke("CountScore");
+		CancelInvoke("StartGenerator");
 		CancelInvoke("StopGenerator");
+		CancelInvoke("Ready");
 		
 		go_mainBtn.SetActive(false);
 		go_continueBtn.SetActive(false);

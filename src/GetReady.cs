@@ -84,7 +84,8 @@ public class GetReady : MonoBehaviour
 	{
 		f_dist = Vector2.Distance(v_downPos, av_input);
 		// Example: on a 2048-pixel-wide screen the swipe must cover 100 pixels.
-		if(f_dist >= f_swipeTreshold * f_screenRatio)
+		// Only a swipe that began with a press on this panel counts.
+		if(b_wasHit && f_dist >= f_swipeTreshold * f_screenRatio)
 		{
 			Swiped();
 		}

@@ -150,7 +150,7 @@ public class Obstacle : MonoBehaviour
 			{
 				// Example: with min 4, max 2 and a speed percent of 0.5, the next clone comes
 				// after 3 seconds.
-				f_cloneTimer = f_maxCloningTime + (f_minCloningTime - f_maxCloningTime) * Game.Instance.GroundSpeedPercent;
+				f_cloneTimer = f_minCloningTime + (f_maxCloningTime - f_minCloningTime) * Game.Instance.GroundSpeedPercent;
 
 				GameObject	newClone = (GameObject)Instantiate(go_clonedClonePrefab);
 				

@@ -10,11 +10,16 @@ public class PlatformDependentPosition : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Always uses the Android position, then removes itself so it runs only once.
+	/// Uses the iOS position on iOS builds and the Android one elsewhere, then removes itself so it
+	/// runs only once.
 	/// </summary>
 	void OnEnable()
 	{
+#if UNITY_IPHONE
+		transform.localPosition = v_pos_iOS;
+#else
 		transform.localPosition = v_pos_Android;
+#endif
 		Destroy(gameObject.GetComponent<PlatformDependentPosition>());
 	}
 }

@@ -20,8 +20,8 @@ public class RandomSoundPlayer : MonoBehaviour
 	{
 		if(b_oneShot)
 			Play();
-
-		if(b_autoPlay)
+		// Play already loops when b_autoPlay is set, so the delayed start is only for the rest.
+		else if(b_autoPlay)
 		{
 			f_timer = Random.Range(f_minInterval, f_maxInterval);
 

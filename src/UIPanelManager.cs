@@ -155,10 +155,12 @@ public class UIPanelManager : MonoBehaviour
 		{
 			if(l_panels[i].i_ID == i_activeID)
 			{
-				// i_activeID stays set, so BringIn with the same ID is ignored after this.
 				l_panels[i].go_root.SendMessage("Dismiss");
 			}
 		}		
+
+		// Clears the active ID so the dismissed panel can be brought in again.
+		i_activeID = -1;
 	}
 
 	public void DismissImmediate()

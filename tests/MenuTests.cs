@@ -74,6 +74,8 @@ public class MenuTests
 
 		host.Do("send UIPanelManager Dismiss");
 		Assert.Null(Play.Find("10 More"));
+		host.Do("send UIPanelManager BringIn 10", "wait 0.6");
+		Assert.NotNull(Play.Find("10 More"));
 
 		panels.DismissImmediate();
 		panels.BringInImmediate(10);

@@ -44,21 +44,21 @@ public class RuleTests
 
 		boss.BossHit(3f);
 		Assert.True(boss.go_phases[1].activeSelf);
-		Assert.Equal(7f / 11f, boss.o_healthBar.value, 0.001f);
-		boss.BossHit(5f);
+		Assert.Equal(8f / 11f, boss.o_healthBar.value, 0.001f);
+		boss.BossHit(6f);
 		Assert.True(boss.go_phases[4].activeSelf);
 		Assert.False(boss.go_phases[1].activeSelf);
 
 		int score = ScoreHandler.Instance.Score;
-		boss.BossHit(5f);
+		boss.BossHit(2f);
 		Assert.Equal(BossState.DeathSceen, boss.CurrentState);
 		Assert.All(boss.go_phases, phase => Assert.False(phase.activeSelf));
 		boss.BossHit(1f);
 		Assert.Equal(score + 10000, ScoreHandler.Instance.Score);
 
-		// the next appearance has the last level's health: 10 + 1
+		// the next appearance has its own level's health: 10 + 2
 		boss.CurrentState = BossState.MoveToScreen;
-		boss.BossHit(10.5f);
+		boss.BossHit(11.5f);
 		Assert.Equal(BossState.MoveToScreen, boss.CurrentState);
 		boss.BossHit(0.5f);
 		Assert.Equal(BossState.DeathSceen, boss.CurrentState);
@@ -183,6 +183,13 @@ public class RuleTests
 		Assert.Equal(0, Count<ClonedClone>(c => c.go_live.activeSelf));
 		host.Do("wait 0.02");
 		Assert.Equal(0, Count<EggBomb>(e => true));
+
+		// falling dead clones are not copied back to life, to be scored again
+		powerups.PowerupCollected(PowerupType.CloneCloner);
+		host.Do("wait 0.5");
+		score = ScoreHandler.Instance.Score;
+		powerups.PowerupCollected(PowerupType.CloneKiller);
+		Assert.Equal(score, ScoreHandler.Instance.Score);
 	}
 
 	[Fact]

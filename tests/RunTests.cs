@@ -113,6 +113,17 @@ public class RunTests
 		host.Do("move @ClonedClone");
 		Assert.Equal(score + 250, ScoreHandler.Instance.Score);
 		Assert.Equal(1, GameMenu.Instance.Score);
+
+		// at full ground speed an obstacle clones again after the shorter f_maxCloningTime
+		host = Play.Menu();
+		Game.Instance.f_baseGroundSpeed = Game.Instance.f_maxGroundSpeed;
+		Play.StartRun(host);
+		host.Do("touch 600 360");
+		List<Transform> wave = Play.Children(Game.Instance.tr_obstacleParent);
+		System.Func<int> clones = () => Play.Children(wave[wave.Count - 1]).FindAll(child => child.name == "ClonedClone").Count;
+		host.Until(() => clones() == 1, 8f);
+		host.Do("wait 2.05");
+		Assert.Equal(2, clones());
 	}
 
 	[Fact]
@@ -162,7 +173,7 @@ public class RunTests
 		// one hit a swipe; an egg in front of the boss takes the swipe instead
 		UIProgressBar bar = boss.o_healthBar;
 		host.Do("touch @BossCollider", "release", "wait 0.05");
-		Assert.Equal(9f / 11f, bar.value, 0.001f);
+		Assert.Equal(10f / 11f, bar.value, 0.001f);
 		for (int i = 0; i < 20 && boss.CurrentState == BossState.OnScreen; i++) { host.Do("touch @BossCollider", "release", "wait 0.05"); }
 		Assert.Equal(BossState.DeathSceen, boss.CurrentState);
 		Assert.InRange(ScoreHandler.Instance.Score - score, 10000, 12000);
