@@ -95,10 +95,9 @@ public class ClonedClone : MonoBehaviour
         else if (s_state == "idle")
         {
             f_moveTimer += Time.deltaTime;
-            // Idle bobbing is added per frame rather than scaled by deltaTime, so its size depends
-            // on frame rate.
-            tr_this.localPosition += 0.1f * Vector3.up * Mathf.Sin(5 * f_moveTimer) * f_mySpeed;
-            tr_this.localPosition += 0.03f * Vector3.left * Mathf.Sin(3 * f_moveTimer) * f_mySpeed;
+            // Idle bobbing is scaled by deltaTime, so its size is the same at any frame rate.
+            tr_this.localPosition += 6f * Vector3.up * Mathf.Sin(5 * f_moveTimer) * f_mySpeed * Time.deltaTime;
+            tr_this.localPosition += 1.8f * Vector3.left * Mathf.Sin(3 * f_moveTimer) * f_mySpeed * Time.deltaTime;
         }
 
         // Fire egg bombs

@@ -756,11 +756,9 @@ public class Game : MonoBehaviour
 				o.SetActive(true);
 
 				l_obstacles.Add(o.transform);
-
-				// The counter rises per obstacle, not per wave, so i_wavesToBoss is compared
-				// against obstacles placed since the last reset.
-				i_waveCounter++;
 			}
+
+			i_waveCounter++;
 			
 			if (b_isBossFight) { b_isBossFight = false; }
 		}

@@ -161,7 +161,7 @@ public class RunTests
 		Host host = Play.Run();
 		Game.Instance.b_godMode = true;
 		Boss boss = Boss.Instance;
-		host.Until(() => boss.CurrentState == BossState.MoveToScreen, 120f);
+		host.Until(() => boss.CurrentState == BossState.MoveToScreen, 300f);
 		Assert.Equal(1, boss.BossLevel);
 		Assert.Single(Play.Children(Game.Instance.tr_obstacleParent));
 		host.Until(() => boss.CurrentState == BossState.OnScreen, 5f);
