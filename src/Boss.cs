@@ -226,9 +226,9 @@ public class Boss : MonoBehaviour
 		o_healthBar.value = f_currHealth / (f_maxHealth + i_bossLevel * f_healthIncrement);
 
 		ps_hit.Play();
-		GameObject targetg = (GameObject)Instantiate(ps_hit2.gameObject);
-		targetg.transform.parent = tr_this;
-		targetg.transform.localPosition = Vector3.zero;
+		GameObject go_hitParticle = (GameObject)Instantiate(ps_hit2.gameObject);
+		go_hitParticle.transform.parent = tr_this;
+		go_hitParticle.transform.localPosition = Vector3.zero;
 
 		audio.clip = ac_hit;
 		audio.Play();

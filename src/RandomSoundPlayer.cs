@@ -48,14 +48,14 @@ public class RandomSoundPlayer : MonoBehaviour
 
 	public void Play()
 	{
-		int ai_randomIndex = Random.Range(0, ac_sounds.Length);
+		int i_randomIndex = Random.Range(0, ac_sounds.Length);
 
-		audio.clip = ac_sounds[ai_randomIndex];
+		audio.clip = ac_sounds[i_randomIndex];
 		audio.Play();
 
 		// LOOP BETWEEN SOUNDS
 		if(b_autoPlay)
-			Invoke("Play", Random.Range(f_minInterval, f_maxInterval) + ac_sounds[ai_randomIndex].length);
+			Invoke("Play", Random.Range(f_minInterval, f_maxInterval) + ac_sounds[i_randomIndex].length);
 	}
 
 	private void OnDisable()

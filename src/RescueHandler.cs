@@ -47,9 +47,9 @@ public class RescueHandler : MonoBehaviour
 		// Shield levels 1 to 6 are created at 0 only if level 1 is missing.
 		if(!PlayerPrefs.HasKey(key))
 		{
-			for(int ai_i = 1; ai_i < 7; ai_i++)
+			for(int i = 1; i < 7; i++)
 			{
-				key = "ShieldLvl" + ai_i;
+				key = "ShieldLvl" + i;
 				PlayerPrefs.SetInt(key, 0);
 			}
 		}
@@ -79,15 +79,15 @@ public class RescueHandler : MonoBehaviour
 			UpdateLabels();
 
 			// FIND HIGHEST SHIELD AMOUNT AND DECREMENT IT
-			for(int ai_i = 6; ai_i > 0; ai_i--)
+			for(int i = 6; i > 0; i--)
 			{
-				key = "ShieldLvl" + ai_i;
+				key = "ShieldLvl" + i;
 
 				if(PlayerPrefs.GetInt(key) > 0)
 				{
-					int ai_value = PlayerPrefs.GetInt(key) - 1;
+					int i_value = PlayerPrefs.GetInt(key) - 1;
 
-					PlayerPrefs.SetInt(key, ai_value);
+					PlayerPrefs.SetInt(key, i_value);
 					break;
 				}
 			}
@@ -113,38 +113,38 @@ public class RescueHandler : MonoBehaviour
 		{
 		case 1: AddRescue(10);
 				key = "ShieldLvl1";
-				int ai_value = PlayerPrefs.GetInt(key) + 10;
-				PlayerPrefs.SetInt(key, ai_value);
+				int i_value = PlayerPrefs.GetInt(key) + 10;
+				PlayerPrefs.SetInt(key, i_value);
 			break;
 
 		case 2: AddRescue(30); 
 				key = "ShieldLvl2";
-				ai_value = PlayerPrefs.GetInt(key) + 30;
-				PlayerPrefs.SetInt(key, ai_value);
+				i_value = PlayerPrefs.GetInt(key) + 30;
+				PlayerPrefs.SetInt(key, i_value);
 			break;
 
 		case 3: AddRescue(70);
 				key = "ShieldLvl3";
-				ai_value = PlayerPrefs.GetInt(key) + 70;
-				PlayerPrefs.SetInt(key, ai_value);
+				i_value = PlayerPrefs.GetInt(key) + 70;
+				PlayerPrefs.SetInt(key, i_value);
 			break;
 
 		case 4: AddRescue(150);
 				key = "ShieldLvl4";
-				ai_value = PlayerPrefs.GetInt(key) + 150;
-				PlayerPrefs.SetInt(key, ai_value);
+				i_value = PlayerPrefs.GetInt(key) + 150;
+				PlayerPrefs.SetInt(key, i_value);
 			break;
 
 		case 5: AddRescue(499);
 				key = "ShieldLvl5";
-				ai_value = PlayerPrefs.GetInt(key) + 499;
-				PlayerPrefs.SetInt(key, ai_value);
+				i_value = PlayerPrefs.GetInt(key) + 499;
+				PlayerPrefs.SetInt(key, i_value);
 			break;
 
 		case 6: AddRescue(999);
 				key = "ShieldLvl6";
-				ai_value = PlayerPrefs.GetInt(key) + 999;
-				PlayerPrefs.SetInt(key, ai_value);
+				i_value = PlayerPrefs.GetInt(key) + 999;
+				PlayerPrefs.SetInt(key, i_value);
 			break;
 		}
 
@@ -157,20 +157,20 @@ public class RescueHandler : MonoBehaviour
 	public int GetShieldLevel()
 	{
 		// Returns the highest level with a count above 0, or 0 when all are empty.
-		int ai_value = 0;
+		int i_level = 0;
 
-		for(int ai_i = 6; ai_i > 0; ai_i--)
+		for(int i = 6; i > 0; i--)
 		{
-			key = "ShieldLvl" + ai_i;
+			key = "ShieldLvl" + i;
 						
 			if(PlayerPrefs.GetInt(key) > 0)
 			{
-				ai_value = ai_i;
+				i_level = i;
 				break;
 			}
 		}
 
-		return ai_value;
+		return i_level;
 	}
 
 
