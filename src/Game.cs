@@ -226,9 +226,8 @@ public class Game : MonoBehaviour
 
 		if (b_collided)
 		{
-			Vector3 ov_pos = tr_diverParent.localPosition;
 			// Once the body has fallen below -50 it stops being moved.
-			if (ov_pos.y < -50f) { return; }
+			if (tr_diverParent.localPosition.y < -50f) { return; }
 
 			f_fallSpeed += Time.deltaTime * 10f;
 			// Fall speed grows by 10 per second but the applied speed is capped at 9.81.
@@ -773,9 +772,7 @@ public class Game : MonoBehaviour
 
 	public float GetObstacleHeight()
 	{
-		float f_height = 0f;
-
-		f_height = GetHeight();
+		float f_height = GetHeight();
 
 		// stops similar consecutive heights from being placed
 		while (f_height == f_prevObstacleHeight) { f_height = GetHeight(); }

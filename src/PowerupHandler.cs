@@ -144,7 +144,7 @@ public class PowerupHandler : MonoBehaviour
 		{
 			// Random.Range with ints excludes the maximum, so j runs from 0 to i inclusive, which
 			// the shuffle needs.
-			int j = Mathf.FloorToInt((float)Random.Range(0, i + 1));
+			int j = Mathf.FloorToInt(Random.Range(0, i + 1));
 
 			PowerupType temp = ao_list[i];
 
