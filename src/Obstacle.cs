@@ -95,7 +95,7 @@ public class Obstacle : MonoBehaviour
 		f_cloneTimer = f_minCloningTime;
 		b_cloningEnabled = true;
 		// The character's x position is sampled once at spawn; the obstacle stops cloning once it
-		// is within 5 units of that point.
+		// is within f_safeDistance of that point.
 		f_charPosX = Game.Instance.CharacterTransform.position.x;
 	}
 	
@@ -161,7 +161,7 @@ public class Obstacle : MonoBehaviour
 		}
 		
 		f_dist = tr_this.position.x - f_charPosX;
-		if(f_dist < 5.0f && b_cloningEnabled)
+		if(f_dist < f_safeDistance && b_cloningEnabled)
 		{
 			b_cloningEnabled = false;
 		}
